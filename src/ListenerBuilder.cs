@@ -613,7 +613,7 @@ namespace Protocol_Builder
             // caller instead of returning false.
             ConnectionBuilder.GenerateCode(this);
 
-            PacketCodeGenerated(m_Name + "Connection.cs");
+            PacketCodeGenerated(m_Name + "ServerConnection.cs");
 
             System.Threading.Thread.Sleep(100);
 

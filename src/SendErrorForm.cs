@@ -80,7 +80,7 @@ namespace Protocol_Builder
             base.Update();
             this.SendProgressBar.Value += 5;
             base.Update();
-            SmtpClient client = new SmtpClient("smtp.gmail.com");
+            SmtpClient client = new SmtpClient(System.Configuration.ConfigurationManager.AppSettings["SmtpHost"] ?? "smtp.gmail.com");
             this.SendProgressBar.Value += 5;
             base.Update();
             client.EnableSsl = true;
