@@ -46,7 +46,7 @@ namespace Protocol_Builder.Tests
             return packet;
         }
 
-        private string PacketFile(ListenerBuilder listener, PacketBuilder packet)
+        private string PacketFile(PacketBuilder packet)
         {
             packet.GeneratePacketCode();
             return File.ReadAllText(Directory.GetFiles(m_Folder, "Chat" + packet.Name + ".cs", SearchOption.AllDirectories)[0]);
@@ -132,7 +132,7 @@ namespace Protocol_Builder.Tests
             ListenerBuilder listener = NewListener();
             PacketBuilder packet = AddPacket(listener, "Say", PacketTypeEnum.REQUEST, "string", "Int32", "byte[]");
             packet.FieldCollection[0].Length = 20;
-            string code = PacketFile(listener, packet);
+            string code = PacketFile(packet);
 
             StringAssert.Contains("SAY_MAX_LENGTH = 67;", code);
             StringAssert.Contains("SAY_MIN_LENGTH = 17;", code);
@@ -145,18 +145,18 @@ namespace Protocol_Builder.Tests
         public void PacketConstructorTakesTheFieldsAndPassesTheSessionOnlyForResponsesAndTwoWayPackets()
         {
             ListenerBuilder listener = NewListener();
-            string empty = PacketFile(listener, AddPacket(listener, "Bye", PacketTypeEnum.REQUEST));
+            string empty = PacketFile(AddPacket(listener, "Bye", PacketTypeEnum.REQUEST));
             StringAssert.Contains("public ChatBye(UInt16 pSessionID)", empty);
             StringAssert.Contains("BYE_MIN_LENGTH = 9;", empty);
 
-            string withFields = PacketFile(listener, AddPacket(listener, "Say", PacketTypeEnum.EVENT, "string", "Int32"));
+            string withFields = PacketFile(AddPacket(listener, "Say", PacketTypeEnum.EVENT, "string", "Int32"));
             StringAssert.Contains("public ChatSay(UInt16 pSessionID,string pm_stringField,Int32 pm_Int32Field)", withFields);
 
             PacketTypeEnum[] types = { PacketTypeEnum.REQUEST, PacketTypeEnum.RESPONSE, PacketTypeEnum.EVENT, PacketTypeEnum.TWO_WAY_PACKET };
             bool[] passesSession = { false, true, false, true };
             for (int i = 0; i < types.Length; i++)
             {
-                string code = PacketFile(listener, AddPacket(listener, "Kind" + i, types[i], "Int32"));
+                string code = PacketFile(AddPacket(listener, "Kind" + i, types[i], "Int32"));
                 Assert.AreEqual(passesSession[i], code.Contains(":base(pSessionID)"), types[i].ToString());
             }
         }
