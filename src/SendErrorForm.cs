@@ -111,6 +111,8 @@ namespace Protocol_Builder
                 base.Close();
             }
             attachment.Dispose();
+            message.Dispose();
+            client.Dispose();
         }
 
         protected override void Dispose(bool disposing)
