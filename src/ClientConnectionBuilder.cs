@@ -14,20 +14,19 @@ namespace Protocol_Builder
         /// </summary>
         public static void GenerateCode(ListenerBuilder listner)
         {
-            ListenerBuilder currentListner = listner;
-            if (!Directory.Exists(currentListner.FolderName))
+            if (!Directory.Exists(listner.FolderName))
             {
-                Directory.CreateDirectory(currentListner.FolderName);
+                Directory.CreateDirectory(listner.FolderName);
             }
             // AppendText would add to an existing file, so any earlier output is deleted first to
             // keep a single copy of the generated class.
-            if (File.Exists(currentListner.FolderName + @"\" + currentListner.Name + "ClientConnection.cs"))
+            if (File.Exists(listner.FolderName + @"\" + listner.Name + "ClientConnection.cs"))
             {
-                File.Delete(currentListner.FolderName + @"\" + currentListner.Name + "ClientConnection.cs");
+                File.Delete(listner.FolderName + @"\" + listner.Name + "ClientConnection.cs");
             }
             // With Name "Chat" the file is FolderName\ChatClientConnection.cs, containing class
             // ChatClientConnection in namespace ChatNamespace.
-            using (StreamWriter sw = File.AppendText(currentListner.FolderName + @"\" + currentListner.Name + "ClientConnection.cs"))
+            using (StreamWriter sw = File.AppendText(listner.FolderName + @"\" + listner.Name + "ClientConnection.cs"))
             {
                 // Every generated file starts with this banner and the generation time, so two
                 // runs never produce identical text.
@@ -43,17 +42,17 @@ namespace Protocol_Builder
                 sw.WriteLine("");
                 // The generated namespace and types are all prefixed with Name, so the other
                 // generated files must use the same Name for these references to compile.
-                sw.WriteLine("namespace " + currentListner.Name + "Namespace");
+                sw.WriteLine("namespace " + listner.Name + "Namespace");
                 sw.WriteLine("{");
                 // The delegate refers to NamePacketCollection, which this file does not define; it
                 // has to come from another file generated for the same listener.
-                sw.WriteLine("    public delegate void ResponsesReceivedCallBack(" + currentListner.Name + "PacketCollection Requests," + currentListner.Name + "PacketCollection Responses);");
+                sw.WriteLine("    public delegate void ResponsesReceivedCallBack(" + listner.Name + "PacketCollection Requests," + listner.Name + "PacketCollection Responses);");
                 sw.WriteLine("");
                 sw.WriteLine("");
                 sw.WriteLine("    /// <summary>");
                 sw.WriteLine("    /// represents the connection in the client side.");
                 sw.WriteLine("    /// </summary>");
-                sw.WriteLine("    public class " + currentListner.Name + "ClientConnection");
+                sw.WriteLine("    public class " + listner.Name + "ClientConnection");
                 sw.WriteLine("    {");
                 sw.WriteLine("");
                 sw.WriteLine("        #region Data Members");
@@ -71,7 +70,7 @@ namespace Protocol_Builder
                 // The '"' characters emit literal quotes, so the generated line reads new
                 // ChatLogger("ChatClientConnectionLog.txt", m_ClientConnectionMutex) when Name is
                 // "Chat".
-                sw.WriteLine("        private static " + currentListner.Name + "Logger m_" + currentListner.Name + "Logger = new " + currentListner.Name + "Logger(" + '"' + currentListner.Name + "ClientConnectionLog.txt" + '"' + ", m_ClientConnectionMutex);" );
+                sw.WriteLine("        private static " + listner.Name + "Logger m_" + listner.Name + "Logger = new " + listner.Name + "Logger(" + '"' + listner.Name + "ClientConnectionLog.txt" + '"' + ", m_ClientConnectionMutex);" );
                 sw.WriteLine("        ");
                 sw.WriteLine("        private AsyncCallback WriteCompletedCallBack;");
                 sw.WriteLine("        private bool m_ConnectionDisposed;");
@@ -87,7 +86,7 @@ namespace Protocol_Builder
                 // Quote characters are concatenated as '"' so the emitted XML doc attribute reads
                 // name="ServerName".
                 sw.WriteLine("        /// <param name=" + '"' + "ServerName" + '"' + "> Server name or IP to connect to it.</param>");
-                sw.WriteLine("        public " + currentListner.Name + "ClientConnection(String ServerName)");
+                sw.WriteLine("        public " + listner.Name + "ClientConnection(String ServerName)");
                 sw.WriteLine("        {");
                 // In this edition every emitted member body throws NotImplementedException, so the
                 // generated class compiles but fails at run time as soon as it is constructed.
@@ -115,7 +114,7 @@ namespace Protocol_Builder
                 sw.WriteLine("        /// <param name=" + '"' + "KeepAlive" + '"' + "> Set it to true to keep the connection open with the server, false otherwise</param>");
                 // The request, two-way, collection, event and packet parameter types all take the
                 // Name prefix and must exist in the other generated files.
-                sw.WriteLine("        public void SendRequest(" + currentListner.Name + "Request Request, bool KeepAlive)");
+                sw.WriteLine("        public void SendRequest(" + listner.Name + "Request Request, bool KeepAlive)");
                 sw.WriteLine("        {");
                 sw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.protocol-builder.example/buy now!" + '"' + ");");
                 sw.WriteLine("               ");
@@ -126,7 +125,7 @@ namespace Protocol_Builder
                 sw.WriteLine("        /// </summary>");
                 sw.WriteLine("        /// <param name=" + '"' + "TwoWayPacket" + '"' + "> TwoWayPacket Packet to send to the server</param>");
                 sw.WriteLine("        /// <param name=" + '"' + "KeepAlive" + '"' + "> Set it to true to keep the connection open with the server, false otherwise</param>");
-                sw.WriteLine("        public void SendTwoWayPacket(" + currentListner.Name + "TwoWayPacket TwoWayPacket, bool KeepAlive)");
+                sw.WriteLine("        public void SendTwoWayPacket(" + listner.Name + "TwoWayPacket TwoWayPacket, bool KeepAlive)");
                 sw.WriteLine("        {");
                 sw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.protocol-builder.example/buy now!" + '"' + ");");
                 sw.WriteLine("               ");
@@ -137,7 +136,7 @@ namespace Protocol_Builder
                 sw.WriteLine("        /// </summary>");
                 sw.WriteLine("        /// <param name=" + '"' + "Packets" + '"' + "> Packets to send to the server</param>");
                 sw.WriteLine("        /// <param name=" + '"' + "KeepAlive" + '"' + "> Set it to true to keep the connection open with the server, false otherwise</param>");
-                sw.WriteLine("        public void SendPackets(" + currentListner.Name + "PacketCollection Packets, bool KeepAlive)");
+                sw.WriteLine("        public void SendPackets(" + listner.Name + "PacketCollection Packets, bool KeepAlive)");
                 sw.WriteLine("        {");
                 sw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.protocol-builder.example/buy now!" + '"' + ");");
                 sw.WriteLine("               ");
@@ -148,7 +147,7 @@ namespace Protocol_Builder
                 sw.WriteLine("        /// </summary>");
                 sw.WriteLine("        /// <param name=" + '"' + "Event" + '"' + "> Event Packet to send to the server</param>");
                 sw.WriteLine("        /// <param name=" + '"' + "KeepAlive" + '"' + "> Set it to true to keep the connection open with the server, false otherwise</param>");
-                sw.WriteLine("        public void SendEvent(" + currentListner.Name + "Event Event, bool KeepAlive)");
+                sw.WriteLine("        public void SendEvent(" + listner.Name + "Event Event, bool KeepAlive)");
                 sw.WriteLine("        {");
                 sw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.protocol-builder.example/buy now!" + '"' + ");");
                 sw.WriteLine("               ");
@@ -161,7 +160,7 @@ namespace Protocol_Builder
                 sw.WriteLine("        /// <param name=" + '"' + "KeepAlive" + '"' + "> Set it to true to keep the connection open with the server, false otherwise</param>");
                 // SendPacket is emitted as private, so generated callers reach it only through the
                 // public Send methods.
-                sw.WriteLine("        private void SendPacket(" + currentListner.Name + "Packet Packet, bool KeepAlive)");
+                sw.WriteLine("        private void SendPacket(" + listner.Name + "Packet Packet, bool KeepAlive)");
                 sw.WriteLine("        {");
                 sw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.protocol-builder.example/buy now!" + '"' + ");");
                 sw.WriteLine("               ");

@@ -13,17 +13,16 @@ namespace Protocol_Builder
         /// </summary>
         public static void GenerateCode(ListenerBuilder listner)
         {
-            ListenerBuilder listnerInst = listner;
            
-            if (!Directory.Exists(listnerInst.FolderName))
-                Directory.CreateDirectory(listnerInst.FolderName);
+            if (!Directory.Exists(listner.FolderName))
+                Directory.CreateDirectory(listner.FolderName);
 
             //Delete LoggerClass file if it exist
-            if (File.Exists(listnerInst.FolderName + "\\" + listnerInst.Name + "Logger.cs"))
-                File.Delete(listnerInst.FolderName + "\\" + listnerInst.Name + "Logger.cs");
+            if (File.Exists(listner.FolderName + "\\" + listner.Name + "Logger.cs"))
+                File.Delete(listner.FolderName + "\\" + listner.Name + "Logger.cs");
 
             //Create and Open LoggerClass file
-            using (StreamWriter lgrsw = File.AppendText(listnerInst.FolderName + "\\" + listnerInst.Name + "Logger.cs"))
+            using (StreamWriter lgrsw = File.AppendText(listner.FolderName + "\\" + listner.Name + "Logger.cs"))
             {
 
                 #region Imports and header
@@ -38,12 +37,12 @@ namespace Protocol_Builder
                 lgrsw.WriteLine("using System.Threading;");
                 lgrsw.WriteLine("using System.IO;");
                 lgrsw.WriteLine("");
-                lgrsw.WriteLine("namespace " + listnerInst.Name + "Namespace");
+                lgrsw.WriteLine("namespace " + listner.Name + "Namespace");
                 lgrsw.WriteLine("{");
                 lgrsw.WriteLine("     /// <summary>");
                 lgrsw.WriteLine("     /// Used to Log packets and events in the client/Server connections");
                 lgrsw.WriteLine("     /// </summary>");
-                lgrsw.WriteLine("    class " + listnerInst.Name + "Logger");
+                lgrsw.WriteLine("    class " + listner.Name + "Logger");
                 lgrsw.WriteLine("    {");
                 lgrsw.WriteLine("        Mutex m_Mut;");
                 lgrsw.WriteLine("        string m_FileName;");
@@ -54,7 +53,7 @@ namespace Protocol_Builder
                 // Every generated member, including the constructor, only throws
                 // NotImplementedException, so the logger cannot be constructed; the Mutex and file
                 // name fields are declared but never assigned.
-                lgrsw.WriteLine("        public " + listnerInst.Name + "Logger(string FileName,Mutex LoggerMutex)");
+                lgrsw.WriteLine("        public " + listner.Name + "Logger(string FileName,Mutex LoggerMutex)");
                 lgrsw.WriteLine("        {");
                 lgrsw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.codegen-tool.example/buy now!" + '"' + ");");
                 lgrsw.WriteLine("        }");
@@ -90,7 +89,7 @@ namespace Protocol_Builder
                 lgrsw.WriteLine("        /// <summary>");
                 lgrsw.WriteLine("        /// Log one packet by calleing its PrintPacket method");
                 lgrsw.WriteLine("        /// </summary>");
-                lgrsw.WriteLine("        public void LogPacket(" + listnerInst.Name + "Packet Pac)");
+                lgrsw.WriteLine("        public void LogPacket(" + listner.Name + "Packet Pac)");
                 lgrsw.WriteLine("        {");
                 lgrsw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.codegen-tool.example/buy now!" + '"' + ");");
                 lgrsw.WriteLine("        }");
@@ -99,7 +98,7 @@ namespace Protocol_Builder
                 lgrsw.WriteLine("        /// <summary>");
                 lgrsw.WriteLine("        /// Log a collection of packets by calleing their PrintPacket methods");
                 lgrsw.WriteLine("        /// </summary>");
-                lgrsw.WriteLine("        public void LogPackets(" + listnerInst.Name + "PacketCollection Packets)");
+                lgrsw.WriteLine("        public void LogPackets(" + listner.Name + "PacketCollection Packets)");
                 lgrsw.WriteLine("        {");
                 lgrsw.WriteLine("               throw  new NotImplementedException(" + '"' + "This is a Trail version, buy .Net Protocol Builder now to get full C# implementation for your protocol, visit www.codegen-tool.example/buy now!" + '"' + ");");
 

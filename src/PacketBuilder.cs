@@ -146,7 +146,6 @@ namespace Protocol_Builder
         {
             // All paths are built by plain string joining with backslashes. Listener.Name is used
             // both as a folder prefix and as a class name prefix, so it has to be valid in both.
-            ListenerBuilder listener = m_Listener;
             string pType = "";
             string pPath = "";
 
@@ -159,22 +158,22 @@ namespace Protocol_Builder
             {
                 case PacketTypeEnum.REQUEST:
                     pType = "Request";
-                    pPath = listener.Name + "Requests\\";
+                    pPath = m_Listener.Name + "Requests\\";
                     break;
 
                 case PacketTypeEnum.RESPONSE:
                     pType = "Response";
-                    pPath = listener.Name + "Responses\\";
+                    pPath = m_Listener.Name + "Responses\\";
                     break;
 
                 case PacketTypeEnum.EVENT:
                     pType = "Event";
-                    pPath = listener.Name + "Events\\";
+                    pPath = m_Listener.Name + "Events\\";
                     break;
 
                 case PacketTypeEnum.TWO_WAY_PACKET:
                     pType = "TwoWayPacket";
-                    pPath = listener.Name + "TwoWayPackets\\";
+                    pPath = m_Listener.Name + "TwoWayPackets\\";
                     break;
             }
 
@@ -206,18 +205,18 @@ namespace Protocol_Builder
 
             // The kind subfolder is created before the file is opened. CreateDirectory does
             // nothing if the folder is already there.
-            Directory.CreateDirectory(listener.FolderName + "\\" + pPath);
+            Directory.CreateDirectory(m_Listener.FolderName + "\\" + pPath);
             // The old file is deleted first because File.AppendText would otherwise add to the end
             // of it and leave two class definitions in one file.
-            if (File.Exists(listener.FolderName + "\\" + pPath + listener.Name + m_Name + ".cs"))
+            if (File.Exists(m_Listener.FolderName + "\\" + pPath + m_Listener.Name + m_Name + ".cs"))
             {
-                File.Delete(listener.FolderName + "\\" + pPath + listener.Name + m_Name + ".cs");
+                File.Delete(m_Listener.FolderName + "\\" + pPath + m_Listener.Name + m_Name + ".cs");
             }
 
             // The file name is the listener name followed by the packet name. It matches the
             // generated class name, so renaming a packet writes a new file and leaves the old one
             // in place.
-            using (StreamWriter sw = File.AppendText(listener.FolderName + "\\" + pPath + listener.Name + m_Name + ".cs"))
+            using (StreamWriter sw = File.AppendText(m_Listener.FolderName + "\\" + pPath + m_Listener.Name + m_Name + ".cs"))
             {
               
 
@@ -237,12 +236,12 @@ namespace Protocol_Builder
                 sw.WriteLine("using System.Collections.Generic;");
                 sw.WriteLine("using System.Text;");
                 sw.WriteLine("");
-                sw.WriteLine("namespace " + listener.Name + "Namespace");
+                sw.WriteLine("namespace " + m_Listener.Name + "Namespace");
                 sw.WriteLine("{");
                 sw.WriteLine("    /// <summary>");
                 sw.WriteLine("    /// " + m_PacketDescription);
                 sw.WriteLine("    /// </summary>");
-                sw.WriteLine("    public class " + listener.Name + m_Name + " : " + listener.Name + pType);
+                sw.WriteLine("    public class " + m_Listener.Name + m_Name + " : " + m_Listener.Name + pType);
                 sw.WriteLine("    {");
                 // The constant names come from the upper-cased packet name. A packet name that is
                 // not a valid C# identifier yields a generated file that does not compile.
@@ -383,7 +382,7 @@ namespace Protocol_Builder
                         sw.WriteLine("                /// <param name=" + '"' + "p" + fb.FName + '"' + ">" + fb.Description + "</param>");
                     }
                 }
-                sw.WriteLine("                public " + listener.Name + m_Name + "(UInt16 pSessionID" + szListComma + szParms + ")");
+                sw.WriteLine("                public " + m_Listener.Name + m_Name + "(UInt16 pSessionID" + szListComma + szParms + ")");
                 // Only Response and TwoWayPacket bases get a session ID constructor written.
                 // Request and Event packets skip the base(pSessionID) call, so their base falls
                 // back to its parameterless constructor.
@@ -409,7 +408,7 @@ namespace Protocol_Builder
                 // Every packet gets a byte[] constructor that chains to base(Buffer). Each kind
                 // base writes a matching constructor, so the chain reaches the listener Packet
                 // class.
-                sw.WriteLine("                public " + listener.Name + m_Name + "(byte[] Buffer)");// incoming packet constructor
+                sw.WriteLine("                public " + m_Listener.Name + m_Name + "(byte[] Buffer)");// incoming packet constructor
                 sw.WriteLine("                 : base(Buffer)");
                 sw.WriteLine("                {");
                 sw.WriteLine("            ");
@@ -482,11 +481,10 @@ namespace Protocol_Builder
         /// <summary>
         /// Generates the base Packet code
         /// </summary>
-        public static void GenerateBasePaketCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateBasePaketCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
             // Only this method and GenerateAnswerClassCode make sure the root folder exists. The
             // kind generators rely on CreateDirectory making any missing parent folders.
-            ListenerBuilder listener = listner;
             if (!Directory.Exists(listener.FolderName))
             {
                 Directory.CreateDirectory(listener.FolderName);
@@ -773,9 +771,8 @@ namespace Protocol_Builder
         /// <summary>
         /// Generates the Req Paket Type code
         /// </summary>
-        public static void GenerateReqPaketCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateReqPaketCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             // CreateDirectory is called every time, which is harmless when the folder already
             // exists. GenerateErrorPaketCode checks first instead; both ways end the same.
             Directory.CreateDirectory(listener.FolderName + "\\" + listener.Name + "Requests");
@@ -840,9 +837,8 @@ namespace Protocol_Builder
         /// Same pattern as the request base: a fresh file in the Events subfolder with a buffer
         /// constructor and a parameterless constructor.
         /// </summary>
-        public static void GenerateEventPaketCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateEventPaketCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             Directory.CreateDirectory(listener.FolderName + "\\" + listener.Name + "Events");
 
             if (File.Exists(listener.FolderName + "\\" + listener.Name + "Events\\" + listener.Name + "EventPacket.cs"))
@@ -901,9 +897,8 @@ namespace Protocol_Builder
         /// The two-way base is the only kind base besides Response with a session ID constructor.
         /// Generated two-way packets call base(pSessionID), so that constructor has to stay.
         /// </summary>
-        public static void GenerateTwoWayPacketCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateTwoWayPacketCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             Directory.CreateDirectory(listener.FolderName + "\\" + listener.Name + "TwoWayPackets");
 
             if (File.Exists(listener.FolderName + "\\" + listener.Name + "TwoWayPackets\\" + listener.Name + "TwoWayPacket.cs"))
@@ -971,9 +966,8 @@ namespace Protocol_Builder
         /// The response base keeps a public request field and has three constructors: from a
         /// buffer, from a request, and from a session ID.
         /// </summary>
-        public static void GenerateResPaketCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateResPaketCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             Directory.CreateDirectory(listener.FolderName + "\\" + listener.Name + "Responses");
             if (File.Exists(listener.FolderName + "\\" + listener.Name + "Responses\\" + listener.Name + "ResPacket.cs"))
             {
@@ -1050,9 +1044,8 @@ namespace Protocol_Builder
         /// m_PacketType from a listener PacketType enum member built from the upper-cased listener
         /// name.
         /// </summary>
-        public static void GenerateErrorPaketCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateErrorPaketCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             // Unlike the other generators, this one checks before creating the folder.
             if (!Directory.Exists(listener.FolderName + "\\" + listener.Name + "Responses"))
             {
@@ -1112,9 +1105,8 @@ namespace Protocol_Builder
         /// This goes in the TwoWayPackets folder and derives from the two-way base, so
         /// GenerateTwoWayPacketCode must also run. GenerateCode orders it after that call.
         /// </summary>
-        public static void GenerateDataLengthInitializerCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateDataLengthInitializerCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             Directory.CreateDirectory(listener.FolderName + "\\" + listener.Name + "TwoWayPackets");
             if (File.Exists(listener.FolderName + "\\" + listener.Name + "TwoWayPackets\\" + listener.Name + "DataLengthInitializer.cs"))
             {
@@ -1235,9 +1227,8 @@ namespace Protocol_Builder
         /// The answer class goes in the root output folder with a fixed name, not prefixed by the
         /// listener. Two listeners sharing one folder overwrite each other's AnswerClass.cs.
         /// </summary>
-        public static void GenerateAnswerClassCode(ListenerBuilder listner, PacketCodeGeneratedCallBack PacketCodeGenerated)
+        public static void GenerateAnswerClassCode(ListenerBuilder listener, PacketCodeGeneratedCallBack PacketCodeGenerated)
         {
-            ListenerBuilder listener = listner;
             if (!Directory.Exists(listener.FolderName))
             {
                 Directory.CreateDirectory(listener.FolderName);
