@@ -12,9 +12,9 @@ namespace Protocol_Builder
     /// </summary>
     public class AboutForm : Form
     {
-        private bool i;
-        private bool ee;
-        private bool logo;
+        private bool m_IRegionClicked;
+        private bool m_EERegionClicked;
+        private bool m_LogoRegionClicked;
         private IContainer components;
         private PictureBox pictureBox1;
         private Label label1;
@@ -61,20 +61,20 @@ namespace Protocol_Builder
         {
             // The bounds are exclusive and relative to pictureBox1, so moving or resizing the
             // image shifts which pixels match.
-            if ((((e.X > 0x7e) && (e.X < 0x84)) && (e.Y > 0x5f)) && (e.Y < 0x63))
+            if (e.X > 126 && e.X < 132 && e.Y > 95 && e.Y < 99)
             {
-                this.i = !this.i;
+                this.m_IRegionClicked = !this.m_IRegionClicked;
             }
-            else if ((((e.X > 0x15c) && (e.X < 0x160)) && (e.Y > 0x3e)) && (e.Y < 0x43))
+            else if (e.X > 348 && e.X < 352 && e.Y > 62 && e.Y < 67)
             {
-                this.ee = !this.ee;
+                this.m_EERegionClicked = !this.m_EERegionClicked;
             }
-            else if ((((e.X > 0x38) && (e.X < 0x3d)) && (e.Y > 2)) && (e.Y < 6))
+            else if (e.X > 56 && e.X < 61 && e.Y > 2 && e.Y < 6)
             {
-                this.logo = !this.logo;
+                this.m_LogoRegionClicked = !this.m_LogoRegionClicked;
             }
             // Clicking a region a second time clears its flag and hides the label again.
-            if ((this.i && this.ee) && this.logo)
+            if (this.m_IRegionClicked && this.m_EERegionClicked && this.m_LogoRegionClicked)
             {
                 this.DravilixLabel.Visible = true;
             }
