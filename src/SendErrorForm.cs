@@ -67,12 +67,11 @@ namespace Protocol_Builder
                 // attachment sees the new entry and does not hit a sharing conflict.
                 writer.Close();
             }
-            string path = "ABPLog.txt";
             MailMessage message = new MailMessage("error.reports@mail.example", "error.reports@mail.example", "Error", "See the attached the Log file. The exception is" + this.m_ExceptionErrorRaised);
             base.Update();
             this.SendProgressBar.Value += 5;
             base.Update();
-            Attachment attachment = new Attachment(path);
+            Attachment attachment = new Attachment("ABPLog.txt");
             this.SendProgressBar.Value += 5;
             base.Update();
             message.Attachments.Add(attachment);
